@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update also run in edit mode, not only during play.
+/// </summary>
+[ExecuteInEditMode]
+public class ExplosionsParticleSystemScaler : MonoBehaviour
+{
+    private float oldScale;
+    public float particlesScale = 1f;
+
+
+    private void Start()
+    {
+        oldScale = particlesScale;
+    }
+
+    private void Update()
+    {
+    }
+}

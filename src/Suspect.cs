@@ -1,0 +1,55 @@
+using UnityEngine;
+
+public class Suspect : MonoBehaviour
+{
+    public bool guilty;
+    public bool wasMarked;
+
+    public float guiltyFactor = 0.5f;
+
+    public GameObject guiltyPrefab;
+    public GameObject innocentPrefab;
+
+    public Game game;
+
+    public AudioList innocentAudio;
+    public AudioList guiltyAudio;
+    public AudioClip audioPlay;    
+    public int numAudio;
+   
+    void Start()
+    {
+        // A suspect is guilty when the roll exceeds guiltyFactor. With 0.5 that is about half of
+        // them, and with 1 none.
+        guilty = guiltyFactor < Random.value;
+        
+        if(guilty)
+        {
+            audioPlay = guiltyAudio.audioList[Random.Range(0, guiltyAudio.audioList.Length)];
+        }
+        else
+        {
+            audioPlay = innocentAudio.audioList[Random.Range(0, innocentAudio.audioList.Length)];
+        }
+    }
+
+    /// <summary>
+    /// The first call shows an icon and the second call removes the suspect, reporting it to the
+    /// game.
+    /// </summary>
+    public void markTarget()
+    {
+        if (wasMarked)
+        {
+            game.KilledSuspect(guiltyFactor == 1f);
+            Destroy(gameObject);
+            return;
+        }
+
+        // The icon is chosen by a fresh roll, so it may not match the guilty flag.
+        var icon = Instantiate(Random.value < guiltyFactor ? guiltyPrefab : innocentPrefab, transform);
+        icon.transform.localPosition = Vector3.zero;
+        wasMarked = true;
+        //Cria icone de mira
+    }
+}
