@@ -17,5 +17,14 @@ public class ExplosionsParticleSystemScaler : MonoBehaviour
 
     private void Update()
     {
+        if (particlesScale != oldScale && particlesScale > 0)
+        {
+            foreach (var particles in GetComponentsInChildren<ParticleSystem>())
+            {
+                particles.startSize *= particlesScale / oldScale;
+                particles.startSpeed *= particlesScale / oldScale;
+            }
+            oldScale = particlesScale;
+        }
     }
 }

@@ -38,9 +38,10 @@ public class Player : MonoBehaviour
         nav.SetDestination(actualWaypoint.transform.position);
 
         // IndexOf gives -1 when the waypoint is not in the list, which makes the index 0. The last
-        // entry overflows the list.
+        // entry stays the target.
         int index = waypoints.IndexOf(actualWaypoint) + 1;
-        actualWaypoint = waypoints[index];
+        if (index < waypoints.Count)
+            actualWaypoint = waypoints[index];
     }
 
     void Update () {

@@ -132,7 +132,8 @@ public class Terrorist : MonoBehaviour {
 
     public IEnumerator lookBack()
     {
-
+        nextWaypoint = lastWaypoint;
+        StartCoroutine(moveFunction());
         yield return new WaitForSeconds(0f);
     }
 
@@ -196,10 +197,10 @@ public class Terrorist : MonoBehaviour {
                     && tempResults[i].GetComponent<WaypointInfo>().waitPoint == true)
                 {
 
-                    // Removing while indexing forward skips the following element. The index may
-                    // also pass the end of the list.
                     tempResults.RemoveAt(i);
-
+                    // Steps back so the item shifted into slot i is checked next.
+                    i--;
+                    break;
                 }
             }
         }

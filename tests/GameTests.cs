@@ -157,12 +157,14 @@ public class GameTests
     }
 
     [Fact]
-    public void Job6_TheTerroristTakesTheChosenTurn_AndStartsTheNextLegOnReturn()
+    public void Job6_TheTerroristTakesTheChosenTurn_TurnsBackOnS_AndStartsTheNextLegOnReturn()
     {
         Load("town");
         var terrorist = Find<Terrorist>("Terrorist");
         Type("A", "wait 2.5");
         Assert.Equal(("Waypoint10", "Waypoint11", Direction.north), (terrorist.lastWaypoint.name, terrorist.actualWaypoint.name, terrorist.lastDirection));
+        Type("S");
+        Assert.Equal(("Waypoint11", "Waypoint10", Direction.south), (terrorist.lastWaypoint.name, terrorist.actualWaypoint.name, terrorist.lastDirection));
         var next = terrorist.nextWaypoint;
         Type("Return");
         Assert.Equal(next, terrorist.actualWaypoint);
@@ -209,14 +211,15 @@ public class GameTests
     }
 
     [Fact]
-    public void Job10_AClickedMarkerMovesThePlayerAlongItsWaypoints()
+    public void Job10_AClickedMarkerMovesThePlayerAlongItsWaypoints_AndTheLastEntryStaysTheTarget()
     {
         Load("old");
         var player = Find<Player>("Player");
         Type("click 227 300");
         Assert.Equal("Stop1", player.actualWaypoint.name);
-        Type("wait 4");
-        Near(GameObject.Find("Stop0").transform.position, player.transform.position);
+        Type("click 227 300", "click 227 300", "click 227 300", "wait 8");
+        Assert.Equal("Stop2", player.actualWaypoint.name);
+        Near(player.actualWaypoint.transform.position, player.transform.position);
     }
 
     [Fact]
@@ -292,6 +295,15 @@ public class GameTests
         Type("wait 0.2");
         Assert.True(Find<Renderer>("ExplosionFlash").enabled);
         Assert.True(Find<Light>("ExplosionLight").intensity < 0.1f);
+    }
+
+    [Fact]
+    public void Job17_ChangingParticlesScaleRescalesTheParticleSystemsUnderIt()
+    {
+        Load("old");
+        Type("set ExplosionParticles ExplosionsParticleSystemScaler particlesScale 2", "set ExplosionParticles ExplosionsParticleSystemScaler particlesScale 0");
+        Assert.All(Find<ExplosionsParticleSystemScaler>("ExplosionParticles").GetComponentsInChildren<ParticleSystem>(),
+            particles => Assert.Equal((2f, 10f), (particles.startSize, particles.startSpeed)));
     }
 
     [Fact]
