@@ -30,14 +30,14 @@ public static class Host
                 foreach (var click in clicks.Where(c => c.Key && c.Key.GetComponent<Collider>().Raycast(ray, out _, 1000)).ToList())
                     click.Value();
                 break;
-            case "aim" when words.Length == 2 && GameObject.Find(words[1]) is GameObject target && Object.FindObjectsOfType<CT>().Length > 0:
-                Object.FindObjectsOfType<CT>()[0].cam.transform.LookAt(target.transform.position, Vector3.up);
+            case "aim" when words.Length == 2 && GameObject.Find(words[1]) is GameObject target && Object.FindObjectsOfType<CT>().FirstOrDefault() is CT ct:
+                ct.cam.transform.LookAt(target.transform.position, Vector3.up);
                 break;
             case "set" when words.Length == 5
                 && Object.FindObjectsOfType<Component>().FirstOrDefault(c => c.name == words[1] && c.GetType().Name == words[2]) is Component component
                 && component.GetType().GetField(words[3]) is FieldInfo field
-                && TypeDescriptor.GetConverter(field.FieldType).IsValid(words[4]):
-                field.SetValue(component, TypeDescriptor.GetConverter(field.FieldType).ConvertFromInvariantString(words[4]));
+                && TypeDescriptor.GetConverter(field.FieldType) is var converter && converter.IsValid(words[4]):
+                field.SetValue(component, converter.ConvertFromInvariantString(words[4]));
                 break;
             case "wait" when words.Length == 2 && float.TryParse(words[1], out var seconds):
                 frames = Math.Max(1, (int)Math.Round(seconds / Step));
