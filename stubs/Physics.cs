@@ -62,15 +62,17 @@ namespace UnityEngine
     {
         int mask;
 
+        // The layer names, read once from the project's ProjectSettings/TagManager.asset.
+        static readonly List<string> layers = ReadLayers(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "TagManager.asset")).Select(l => l.Trim()).ToList());
+
+        static List<string> ReadLayers(List<string> lines) =>
+            lines.Skip(lines.IndexOf("layers:") + 1).TakeWhile(l => l.StartsWith("-")).Select(l => l.Substring(1).Trim()).ToList();
+
         public static implicit operator int(LayerMask layerMask) => layerMask.mask;
         public static implicit operator LayerMask(int mask) => new LayerMask { mask = mask };
 
-        // Reads the layer names from the project's ProjectSettings/TagManager.asset; -1 when unnamed.
-        public static int NameToLayer(string layerName)
-        {
-            var lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "TagManager.asset")).Select(l => l.Trim()).ToList();
-            return lines.Skip(lines.IndexOf("layers:") + 1).TakeWhile(l => l.StartsWith("-")).Select(l => l.Substring(1).Trim()).ToList().IndexOf(layerName);
-        }
+        // -1 when no layer has that name.
+        public static int NameToLayer(string layerName) => layers.IndexOf(layerName);
     }
 
     public static class Physics
