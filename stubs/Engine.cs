@@ -163,10 +163,9 @@ namespace UnityEngine
 
         static void Message((Collider a, Collider b) pair, string message)
         {
-            foreach (var behaviour in pair.a.gameObject.components.OfType<MonoBehaviour>().Where(b => b.live).ToList())
-                behaviour.Send(message, pair.b);
-            foreach (var behaviour in pair.b.gameObject.components.OfType<MonoBehaviour>().Where(b => b.live).ToList())
-                behaviour.Send(message, pair.a);
+            foreach (var (self, other) in new[] { (pair.a, pair.b), (pair.b, pair.a) })
+                foreach (var behaviour in self.gameObject.components.OfType<MonoBehaviour>().Where(b => b.live).ToList())
+                    behaviour.Send(message, other);
         }
     }
 
