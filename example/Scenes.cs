@@ -120,6 +120,9 @@ public static class Scenes
         {
             var o = Prefab(icon.Item1);
             Paint(o, icon.Item2);
+            // The icon's collider is wider than its suspect; the "Suspect" layer lets the CT's ray through it.
+            Box(o, 2, 2, 2, false);
+            o.layer = LayerMask.NameToLayer("Suspect");
             o.AddComponent<CameraFacingBillboard>().m_Camera = camera;
             return o;
         }).ToArray();
@@ -142,7 +145,6 @@ public static class Scenes
         foreach (var (name, actual, next) in new[] { ("NPC1", grid[0, 2], grid[1, 2]), ("NPC2", grid[2, 0], grid[2, 1]) })
         {
             var npc = Walker(name, actual.transform.position.x, actual.transform.position.z, out var model).gameObject.AddComponent<NPC>();
-            npc.gameObject.layer = LayerMask.NameToLayer("Suspect");
             (npc.model, npc.actualWaypoint, npc.nextWaypoint) = (model, actual, next);
         }
 

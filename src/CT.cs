@@ -46,7 +46,7 @@ public class CT : MonoBehaviour
             //cast a ray
             Ray ray = new Ray(cam.transform.position, cam.transform.forward);
             RaycastHit hit;
-            LayerMask mask = LayerMask.NameToLayer("Suspect");
+            LayerMask mask = 1 << LayerMask.NameToLayer("Suspect");
 
             Debug.DrawRay(ray.origin, ray.direction * 1000, Color.red, 2f);
 

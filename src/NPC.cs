@@ -80,8 +80,9 @@ public class NPC : MonoBehaviour
                     break;
                 }
 
-        // The integer Range excludes its maximum, and an empty list makes this index throw.
-        nextWaypoint = listSiblings[UnityEngine.Random.Range(0, listSiblings.Count)];
+        // The integer Range excludes its maximum. At a dead end, with no candidate left, the NPC
+        // turns back.
+        nextWaypoint = listSiblings.Count > 0 ? listSiblings[UnityEngine.Random.Range(0, listSiblings.Count)] : lastWaypoint;
 
     }
 

@@ -19,9 +19,9 @@ public class Suspect : MonoBehaviour
    
     void Start()
     {
-        // A suspect is guilty when the roll exceeds guiltyFactor. With 0.5 that is about half of
-        // them, and with 1 none.
-        guilty = guiltyFactor < Random.value;
+        // A suspect is guilty when the roll falls below guiltyFactor. With 0.5 that is about half of
+        // them, and with 1 all.
+        guilty = guiltyFactor > Random.value;
         
         if(guilty)
         {
@@ -41,13 +41,13 @@ public class Suspect : MonoBehaviour
     {
         if (wasMarked)
         {
-            game.KilledSuspect(guiltyFactor == 1f);
+            game.KilledSuspect(guilty);
             Destroy(gameObject);
             return;
         }
 
-        // The icon is chosen by a fresh roll, so it may not match the guilty flag.
-        var icon = Instantiate(Random.value < guiltyFactor ? guiltyPrefab : innocentPrefab, transform);
+        // The icon shows the guilty flag rolled at Start.
+        var icon = Instantiate(guilty ? guiltyPrefab : innocentPrefab, transform);
         icon.transform.localPosition = Vector3.zero;
         wasMarked = true;
         //Cria icone de mira

@@ -205,8 +205,8 @@ public class Terrorist : MonoBehaviour {
             }
         }
 
-        // An empty candidate list leaves nothing to pick here.
-        nextWaypoint = tempResults[Random.Range(0, tempResults.Count)];
+        // At a dead end, with no candidate left, the enemy turns back.
+        nextWaypoint = tempResults.Count > 0 ? tempResults[Random.Range(0, tempResults.Count)] : lastWaypoint;
       
         // The heading is recorded from whichever compass slot of the previous waypoint holds the
         // new one, and the left and right keys are based on it.

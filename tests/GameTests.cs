@@ -52,9 +52,9 @@ public class GameTests
     [Fact]
     public void Job1_SuspectsRollGuiltAgainstGuiltyFactorAndTakeAClipOfThatList()
     {
+        Random.InitState(3);
         Scenes.Load("town");
-        Find<Suspect>("NPC1").guiltyFactor = 0;
-        Find<Suspect>("NPC2").guiltyFactor = 1;
+        Find<Suspect>("NPC2").guiltyFactor = 0;
         Type("look");
         var guilty = Find<Suspect>("NPC1");
         var innocent = Find<Suspect>("NPC2");
@@ -68,10 +68,11 @@ public class GameTests
     public void Job2And19_TheHeadsetButtonMarksTheAimedSuspectWithAnIconFacingTheCamera_AndPlaysItsClip()
     {
         Load("town");
-        var printed = Type("aim NPC1", "DpadUp", "look");
-        var suspect = Find<Suspect>("NPC1");
+        var printed = Type("set NPC2 Suspect guiltyFactor 0", "aim NPC2", "DpadUp", "look");
+        var suspect = Find<Suspect>("NPC2");
         var icon = suspect.GetComponentsInChildren<CameraFacingBillboard>().Single();
         Assert.True(suspect.wasMarked);
+        Assert.Equal(suspect.guilty ? "GuiltyIcon(Clone)" : "InnocentIcon(Clone)", icon.name);
         Assert.Contains($"CT plays {suspect.audioPlay.name}", printed);
         Near(icon.m_Camera.transform.forward, icon.transform.forward);
     }
@@ -79,11 +80,13 @@ public class GameTests
     [Fact]
     public void Job3_ASecondHitRemovesTheSuspectAndReportsItToTheGame()
     {
-        Load("town");
-        Type("aim NPC1", "W", "W");
-        Assert.Null(GameObject.Find("NPC1"));
+        Random.InitState(3);
+        Scenes.Load("town");
+        Find<Suspect>("NPC2").guiltyFactor = 0;
+        Type("aim NPC2", "W", "W");
+        Assert.Null(GameObject.Find("NPC2"));
         Assert.Equal("100", Find<Game>("Game").score.text);
-        Type("aim Terrorist", "W", "W");
+        Type("aim NPC1", "W", "W");
         Assert.Equal("Counter-Terrorist Wins", Find<Game>("Game").score.text);
     }
 
@@ -125,7 +128,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job5_TheNextWaypointIsNeverStraightBackNorASecondWaitPointInARow()
+    public void Job5_TheNextWaypointIsNeverStraightBackNorASecondWaitPointInARow_UnlessAtADeadEnd()
     {
         Load("town");
         var npc = Find<NPC>("NPC1");
@@ -136,6 +139,11 @@ public class GameTests
             npc.moveFunction();
             Assert.Contains(npc.nextWaypoint.name, new[] { "Waypoint10", "Waypoint21" });
         }
+        // At a dead end the NPC turns back.
+        Find<WaypointInfo>("Waypoint11").siblings.RemoveAll(s => s.name != "Waypoint01");
+        (npc.actualWaypoint, npc.nextWaypoint) = (GameObject.Find("Waypoint01"), GameObject.Find("Waypoint11"));
+        npc.moveFunction();
+        Assert.Equal("Waypoint01", npc.nextWaypoint.name);
     }
 
     [Fact]
@@ -168,6 +176,16 @@ public class GameTests
         var next = terrorist.nextWaypoint;
         Type("Return");
         Assert.Equal(next, terrorist.actualWaypoint);
+    }
+
+    [Fact]
+    public void Job6_AtADeadEndTheTerroristTurnsBack()
+    {
+        Load("town");
+        Find<WaypointInfo>("Waypoint20").siblings.Remove(GameObject.Find("Waypoint21"));
+        Type("wait 2.5");
+        var terrorist = Find<Terrorist>("Terrorist");
+        Assert.Equal(("Waypoint20", "Waypoint10"), (terrorist.actualWaypoint.name, terrorist.nextWaypoint.name));
     }
 
     [Fact]
