@@ -52,8 +52,8 @@ public class GameTests
     [Fact]
     public void Job1_SuspectsRollGuiltAgainstGuiltyFactorAndTakeAClipOfThatList()
     {
-        Random.InitState(3);
         Scenes.Load("town");
+        Find<Suspect>("NPC1").guiltyFactor = 1;
         Find<Suspect>("NPC2").guiltyFactor = 0;
         Type("look");
         var guilty = Find<Suspect>("NPC1");
