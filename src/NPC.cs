@@ -36,15 +36,15 @@ public class NPC : MonoBehaviour
     {
         if (nextWaypoint)
         {
-            Vector3 tempV = nav.velocity;
-            tempV.y = 0;
+            Vector3 velocity = nav.velocity;
+            velocity.y = 0;
 
             // Blends the current facing toward the velocity, with the blend weight clamped to
             // between 0.4 and 0.8.
-            Vector3 destForwardtemp = Vector3.Lerp(model.position + model.forward, model.position + tempV,
+            Vector3 lookTarget = Vector3.Lerp(model.position + model.forward, model.position + velocity,
             Mathf.Clamp(nav.velocity.magnitude / nav.speed, .4f, .8f));
 
-            model.LookAt(destForwardtemp, Vector3.up);
+            model.LookAt(lookTarget, Vector3.up);
         }
     }
 

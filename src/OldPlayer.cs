@@ -100,11 +100,11 @@ public class OldPlayer : MonoBehaviour
     /// </summary>
     public void DropBomb()
     {
-        var waypoint = Instantiate(prefabBomb);
-        waypoint.transform.parent = targetBuilding.transform;
+        var bomb = Instantiate(prefabBomb);
+        bomb.transform.parent = targetBuilding.transform;
         // The position is local to the building, so bombDropPos is measured in the building's own
         // space.
-        waypoint.transform.localPosition = targetBuilding.bombDropPos;
+        bomb.transform.localPosition = targetBuilding.bombDropPos;
     }
 
     private void OnTriggerEnter(Collider other)

@@ -64,12 +64,12 @@ public class Terrorist : MonoBehaviour {
 
         if (nextWaypoint)
         {
-            var targetPos = nav.velocity;
-            targetPos.y = 0;
+            var velocity = nav.velocity;
+            velocity.y = 0;
             // The blend weight is clamped to 0.4–0.8, so the model always turns part way towards
             // the velocity and never fully, which smooths its facing.
-            Vector3 position = Vector3.Lerp(model.position + model.forward, model.position + targetPos, Mathf.Clamp(nav.velocity.magnitude / nav.speed, 0.4f, 0.8f));
-            model.LookAt(position, Vector3.up);
+            Vector3 lookTarget = Vector3.Lerp(model.position + model.forward, model.position + velocity, Mathf.Clamp(nav.velocity.magnitude / nav.speed, 0.4f, 0.8f));
+            model.LookAt(lookTarget, Vector3.up);
         }
 
         if (Input.GetKeyDown(KeyCode.S) || Input.GetKeyDown(KeyCode.DownArrow))
