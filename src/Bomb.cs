@@ -14,9 +14,7 @@ public class Bomb : MonoBehaviour
 
     private void OnDestroy()
     {
-        Vector3 pos = transform.position;
-
-        GameObject spotlight = Instantiate(radarPrefab, pos, Quaternion.identity);
+        GameObject spotlight = Instantiate(radarPrefab, transform.position, Quaternion.identity);
         Destroy(spotlight, 4);
     }
 

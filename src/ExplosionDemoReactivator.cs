@@ -16,8 +16,7 @@ public class ExplosionDemoReactivator : MonoBehaviour
     /// </summary>
     private void Reactivate()
     {
-        Transform[] childArray = GetComponentsInChildren<Transform>();
-        foreach (var child in childArray)
+        foreach (var child in GetComponentsInChildren<Transform>())
         {
             // Toggling off then on re-runs OnEnable on every object, including this root, so each
             // effect restarts.

@@ -29,8 +29,7 @@ public class ExplosionsLightCurves : MonoBehaviour
         {
             // Time is scaled into curve space. With a multiplier of 2, one second reads curve
             // point 0.5.
-            var calc = LightCurve.Evaluate(time / GraphTimeMultiplier) * GraphIntensityMultiplier;
-            lightSource.intensity = calc;
+            lightSource.intensity = LightCurve.Evaluate(time / GraphTimeMultiplier) * GraphIntensityMultiplier;
         }
 
         // After one full span, intensity stays at its last value until the next OnEnable.

@@ -64,17 +64,15 @@ public class NPC : MonoBehaviour
         actualWaypoint = nextWaypoint;
 
         // Excludes the waypoint the NPC came from, compared by name.
-        var siblings = nextWaypoint.GetComponent<WaypointInfo>().siblings.Where(s => s.name != lastWaypoint.name);
-
-        var listSiblings = siblings.ToList();
+        var candidates = nextWaypoint.GetComponent<WaypointInfo>().siblings.Where(s => s.name != lastWaypoint.name).ToList();
 
         // Removes candidates that would put two wait points in a row.
-        for (int i = 0; i < listSiblings.Count; i++)
+        for (int i = 0; i < candidates.Count; i++)
             for (int j = 0; j < lastWaypoint.GetComponent<WaypointInfo>().siblings.Count; j++)
-                if ((lastWaypoint.GetComponent<WaypointInfo>().waitPoint && lastWaypoint.GetComponent<WaypointInfo>().siblings[j] == listSiblings[i]) // evita duplo wait
-                    || (lastWaypoint.GetComponent<WaypointInfo>().siblings[j].GetComponent<WaypointInfo>().waitPoint && listSiblings[i].GetComponent<WaypointInfo>().waitPoint))
+                if ((lastWaypoint.GetComponent<WaypointInfo>().waitPoint && lastWaypoint.GetComponent<WaypointInfo>().siblings[j] == candidates[i]) // evita duplo wait
+                    || (lastWaypoint.GetComponent<WaypointInfo>().siblings[j].GetComponent<WaypointInfo>().waitPoint && candidates[i].GetComponent<WaypointInfo>().waitPoint))
                 {
-                    listSiblings.RemoveAt(i);
+                    candidates.RemoveAt(i);
                     // Steps back so the item shifted into slot i is checked next.
                     i--;
                     break;
@@ -82,7 +80,7 @@ public class NPC : MonoBehaviour
 
         // The integer Range excludes its maximum. At a dead end, with no candidate left, the NPC
         // turns back.
-        nextWaypoint = listSiblings.Count > 0 ? listSiblings[UnityEngine.Random.Range(0, listSiblings.Count)] : lastWaypoint;
+        nextWaypoint = candidates.Count > 0 ? candidates[UnityEngine.Random.Range(0, candidates.Count)] : lastWaypoint;
 
     }
 

@@ -88,8 +88,7 @@ public class OldPlayer : MonoBehaviour
             {
                 // Fetches the agent again rather than using the cached nav; both come from this
                 // same object.
-                NavMeshAgent agent = GetComponent<NavMeshAgent>();
-                agent.SetDestination(hit.point);
+                GetComponent<NavMeshAgent>().SetDestination(hit.point);
             }
         }
     }

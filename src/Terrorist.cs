@@ -180,24 +180,22 @@ public class Terrorist : MonoBehaviour {
 
         // Neighbours are compared by name, so the waypoint just left is excluded even when it is a
         // different object with the same name.
-        var results = from s in nextWaypoint.GetComponent<WaypointInfo>().siblings
-                      where s.name != lastWaypoint.name 
-                      && s.GetComponent<WaypointInfo>().waitPoint == false
-                      select s;
+        var candidates = (from s in nextWaypoint.GetComponent<WaypointInfo>().siblings
+                          where s.name != lastWaypoint.name 
+                          && s.GetComponent<WaypointInfo>().waitPoint == false
+                          select s).ToList();
 
-        var tempResults = results.ToList();
-
-        for (int i = 0; i < tempResults.Count; i++)
+        for (int i = 0; i < candidates.Count; i++)
         {
             for (int a = 0; a < lastWaypoint.GetComponent<WaypointInfo>().siblings.Count; a++) {
                 if (lastWaypoint.GetComponent<WaypointInfo>().waitPoint == true
-                    && lastWaypoint.GetComponent<WaypointInfo>().siblings[a] == tempResults[i] ||
+                    && lastWaypoint.GetComponent<WaypointInfo>().siblings[a] == candidates[i] ||
 
                     lastWaypoint.GetComponent<WaypointInfo>().siblings[a].GetComponent<WaypointInfo>().waitPoint == true
-                    && tempResults[i].GetComponent<WaypointInfo>().waitPoint == true)
+                    && candidates[i].GetComponent<WaypointInfo>().waitPoint == true)
                 {
 
-                    tempResults.RemoveAt(i);
+                    candidates.RemoveAt(i);
                     // Steps back so the item shifted into slot i is checked next.
                     i--;
                     break;
@@ -206,7 +204,7 @@ public class Terrorist : MonoBehaviour {
         }
 
         // At a dead end, with no candidate left, the enemy turns back.
-        nextWaypoint = tempResults.Count > 0 ? tempResults[Random.Range(0, tempResults.Count)] : lastWaypoint;
+        nextWaypoint = candidates.Count > 0 ? candidates[Random.Range(0, candidates.Count)] : lastWaypoint;
       
         // The heading is recorded from whichever compass slot of the previous waypoint holds the
         // new one, and the left and right keys are based on it.
