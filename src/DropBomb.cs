@@ -44,7 +44,7 @@ public class DropBomb : MonoBehaviour
         GameObject newBomb = Instantiate(prefabBomb);
 
         // The bomb spawns just above this object, then an impulse throws it forward and upward.
-        newBomb.transform.position = gameObject.transform.position + Vector3.up * 0.01f;
+        newBomb.transform.position = transform.position + Vector3.up * 0.01f;
         newBomb.GetComponent<Rigidbody>().AddForce(transform.forward * 1.5f + Vector3.up * 3.5f, ForceMode.Impulse);
     }
 

@@ -10,7 +10,7 @@ public class ExplosionsFPS : MonoBehaviour
     private void Awake()
     {
         guiStyleHeader.fontSize = 14;
-        guiStyleHeader.normal.textColor = new Color(1.0f, 1.0f, 1.0f);
+        guiStyleHeader.normal.textColor = Color.white;
     }
 
     private void OnGUI()

@@ -12,7 +12,7 @@ public class ExplosionsShaderQueue : MonoBehaviour
         {
             // This edits sharedMaterial, so every user of it shifts, and each instance adds
             // AddQueue once.
-            rend.sharedMaterial.renderQueue = rend.sharedMaterial.renderQueue + AddQueue;
+            rend.sharedMaterial.renderQueue += AddQueue;
         }
         else
         {
@@ -25,7 +25,7 @@ public class ExplosionsShaderQueue : MonoBehaviour
     private void SetProjectorQueue()
     {
       
-            GetComponent<Projector>().material.renderQueue = GetComponent<Projector>().material.renderQueue + AddQueue;
+            GetComponent<Projector>().material.renderQueue += AddQueue;
         
     }
 
