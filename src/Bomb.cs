@@ -14,8 +14,8 @@ public class Bomb : MonoBehaviour
 
     private void OnDestroy()
     {
-        GameObject spotlight = Instantiate(radarPrefab, transform.position, Quaternion.identity);
-        Destroy(spotlight, 4);
+        GameObject radar = Instantiate(radarPrefab, transform.position, Quaternion.identity);
+        Destroy(radar, 4);
     }
 
 }
