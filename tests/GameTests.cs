@@ -50,7 +50,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job1_SuspectsRollGuiltAgainstGuiltyFactorAndTakeAClipOfThatList()
+    public void SuspectsRollGuiltAgainstGuiltyFactorAndTakeAClipOfThatList()
     {
         Scenes.Load("town");
         Find<Suspect>("NPC1").guiltyFactor = 1;
@@ -65,7 +65,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job2And19_TheHeadsetButtonMarksTheAimedSuspectWithAnIconFacingTheCamera_AndPlaysItsClip()
+    public void TheHeadsetButtonMarksTheAimedSuspectWithAnIconFacingTheCamera_AndPlaysItsClip()
     {
         Load("town");
         var printed = Type("set NPC2 Suspect guiltyFactor 0", "aim NPC2", "DpadUp", "look");
@@ -78,7 +78,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job3_ASecondHitRemovesTheSuspectAndReportsItToTheGame()
+    public void ASecondHitRemovesTheSuspectAndReportsItToTheGame()
     {
         Random.InitState(3);
         Scenes.Load("town");
@@ -91,7 +91,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job4_RRecentersTheHeadsetAndEscapeQuits()
+    public void RRecentersTheHeadsetAndEscapeQuits()
     {
         Load("town");
         Assert.Equal("headset recentered", Type("R").Trim());
@@ -100,7 +100,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job5_PeopleWalkOnPausingOneToFiveSecondsAtWaitPointsFacingTheirWalk()
+    public void PeopleWalkOnPausingOneToFiveSecondsAtWaitPointsFacingTheirWalk()
     {
         Load("town");
         var npc = Find<NPC>("NPC1");
@@ -128,7 +128,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job5_TheNextWaypointIsNeverStraightBackNorASecondWaitPointInARow_UnlessAtADeadEnd()
+    public void TheNextWaypointIsNeverStraightBackNorASecondWaitPointInARow_UnlessAtADeadEnd()
     {
         Load("town");
         var npc = Find<NPC>("NPC1");
@@ -147,7 +147,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job6_LeftAndRightAreAQuarterTurnFromEachHeading()
+    public void LeftAndRightAreAQuarterTurnFromEachHeading()
     {
         Load("town");
         var terrorist = Find<Terrorist>("Terrorist");
@@ -165,7 +165,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job6_TheTerroristTakesTheChosenTurn_TurnsBackOnS_AndStartsTheNextLegOnReturn()
+    public void TheTerroristTakesTheChosenTurn_TurnsBackOnS_AndStartsTheNextLegOnReturn()
     {
         Load("town");
         var terrorist = Find<Terrorist>("Terrorist");
@@ -179,7 +179,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job6_AtADeadEndTheTerroristTurnsBack()
+    public void AtADeadEndTheTerroristTurnsBack()
     {
         Load("town");
         Find<WaypointInfo>("Waypoint20").siblings.Remove(GameObject.Find("Waypoint21"));
@@ -189,7 +189,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job7_SpaceThrowsABombOnlyInsideABuildingParkAndOncePerCooldown()
+    public void SpaceThrowsABombOnlyInsideABuildingParkAndOncePerCooldown()
     {
         Load("town");
         Type("Space");
@@ -203,7 +203,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job8_ABombLivesFourToSevenSecondsThenLeavesARadarForFour()
+    public void ABombLivesFourToSevenSecondsThenLeavesARadarForFour()
     {
         Load("town");
         Type("wait 4", "Space");
@@ -218,7 +218,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job9_InsideARadarThePlayerTurnsDetectedColourAndBackOnLeaving()
+    public void InsideARadarThePlayerTurnsDetectedColourAndBackOnLeaving()
     {
         Load("town");
         var renderer = Find<Renderer>("Terrorist");
@@ -229,7 +229,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job10_AClickedMarkerMovesThePlayerAlongItsWaypoints_AndTheLastEntryStaysTheTarget()
+    public void AClickedMarkerMovesThePlayerAlongItsWaypoints_AndTheLastEntryStaysTheTarget()
     {
         Load("old");
         var player = Find<Player>("Player");
@@ -241,7 +241,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job11_TheOldPlayerStepsUnlessBlocked_Turns_WalksToAClick_AndDropsABombAtTheBuilding()
+    public void TheOldPlayerStepsUnlessBlocked_Turns_WalksToAClick_AndDropsABombAtTheBuilding()
     {
         Load("old");
         var player = Find<OldPlayer>("OldPlayer");
@@ -260,7 +260,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job12_AMarkerRemovesItselfWhenAPlayerTouchesIt()
+    public void AMarkerRemovesItselfWhenAPlayerTouchesIt()
     {
         Load("old");
         Type("click 227 473", "wait 3");
@@ -270,7 +270,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job13_TheExplosionLightFollowsItsCurveOverTheTimeMultiplierScaledByTheIntensityMultiplier()
+    public void TheExplosionLightFollowsItsCurveOverTheTimeMultiplierScaledByTheIntensityMultiplier()
     {
         Load("old");
         Type("set ExplosionLight ExplosionsLightCurves GraphTimeMultiplier 2", "set ExplosionLight ExplosionsLightCurves GraphIntensityMultiplier 3", "wait 0.98");
@@ -278,7 +278,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job14_TheFlashShowsOnEnableAndHidesTimeDelayLater()
+    public void TheFlashShowsOnEnableAndHidesTimeDelayLater()
     {
         Load("old");
         var flash = Find<Renderer>("ExplosionFlash");
@@ -289,7 +289,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job15_TheShaderQueueMovesByAddQueue_TheProjectorsLater_AndResetsOnDisable()
+    public void TheShaderQueueMovesByAddQueue_TheProjectorsLater_AndResetsOnDisable()
     {
         Load("old");
         var projector = Find<Projector>("ExplosionDecal");
@@ -305,7 +305,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job16_TheDemoRestartsEveryEffectEveryTimeDelayToReactivate()
+    public void TheDemoRestartsEveryEffectEveryTimeDelayToReactivate()
     {
         Load("old");
         Type("wait 2.9");
@@ -316,7 +316,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job17_ChangingParticlesScaleRescalesTheParticleSystemsUnderIt()
+    public void ChangingParticlesScaleRescalesTheParticleSystemsUnderIt()
     {
         Load("old");
         Type("set ExplosionParticles ExplosionsParticleSystemScaler particlesScale 2", "set ExplosionParticles ExplosionsParticleSystemScaler particlesScale 0");
@@ -325,7 +325,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job18_TheFPSLabelShowsTheFramesOfTheLastSecond()
+    public void TheFPSLabelShowsTheFramesOfTheLastSecond()
     {
         Load("town");
         Type("wait 2");
